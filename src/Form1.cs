@@ -4,7 +4,9 @@ namespace ImageToLEGO
     using System.ComponentModel;
     using System.Drawing;
     using System.Drawing.Imaging;
+    using System.Globalization;
     using System.IO;
+    using System.Runtime.InteropServices;
     using System.Windows.Forms;
     using Telerik.WinControls;
     using Telerik.WinControls.Enumerations;
@@ -97,6 +99,9 @@ namespace ImageToLEGO
         private Cursor PaintCursor;
         private Cursor EraseCursor;
         private Cursor RemoveCursor;
+        // The pixel that a stroke or erase drag reached last.
+        private int lastX;
+        private int lastY;
 
         public Form1()
         {
@@ -1115,27 +1120,26 @@ namespace ImageToLEGO
         /// <summary>
         /// Maps a click in a Zoom-mode picture box to an image pixel. The image is scaled to fit
         /// one side and centred on the other, so the margin is subtracted first. Example: window
-        /// 583x448, image 64x32. Integer ratios 9 &lt; 14, so the width side fits: ratio 9.109,
-        /// scaled height 291, offset 78. Click (300,200) gives (33,13). The image must have a
-        /// non-zero width and height.
+        /// 583x448, image 64x32. Ratios 9.109 &lt; 14, so the width side fits: scaled height 291,
+        /// offset 78. Click (300,200) gives (32,13). Pixel i covers [i x ratio, (i+1) x ratio), so
+        /// the position is rounded down; one left of or above the image is negative. The image
+        /// must have a non-zero width and height.
         /// </summary>
         private unsafe void ImagePos(int* posX, int* posY, int x, int y, _IplImage* image, MHControl.PictureBoxWithInterpolationMode window)
         {
             float ratio;
             int offset, scalewidth, scaleheight;
-            int Ratioheight = window.Height / image->height;
 
-            // Both quotients are integer divisions, so this picks the branch on whole-number scale
-            // factors.
-            if (window.Width / image->width < Ratioheight)
+            // The side with the smaller ratio fits the window.
+            if ((float)window.Width / image->width < (float)window.Height / image->height)
             {
                 #region width > height
                 ratio = (float)window.Width / (float)image->width;
                 scaleheight = (int)(float)(image->height * ratio);
                 offset = (window.Height - scaleheight) / 2;
 
-                *posX = (int)((double)x / ratio + 0.5);
-                *posY = (int)((double)(y - offset) / ratio + 0.5);
+                *posX = (int)Math.Floor((double)x / ratio);
+                *posY = (int)Math.Floor((double)(y - offset) / ratio);
                 #endregion
             }
             else
@@ -1145,8 +1149,8 @@ namespace ImageToLEGO
                 scalewidth = (int)(float)(image->width * ratio);
                 offset = (window.Width - scalewidth) / 2;
 
-                *posX = (int)((double)(x - offset) / ratio + 0.5);
-                *posY = (int)((double)y / ratio + 0.5);
+                *posX = (int)Math.Floor((double)(x - offset) / ratio);
+                *posY = (int)Math.Floor((double)y / ratio);
                 #endregion
             }
         }
@@ -1203,6 +1207,8 @@ namespace ImageToLEGO
                     this.StatStore["1 x 6"].Value = (int)this.LEGOStat->Num[6];
                     this.StatStore["1 x 8"].Value = (int)this.LEGOStat->Num[8];
                     this.StatStore["Total"].Value = (int)this.LEGOStat->Num[20];
+                    this.colortransformImg.Image = new Bitmap(colorImg->width, colorImg->height, colorImg->widthStep, PixelFormat.Format24bppRgb, colorImg->imageData);
+                    this.addbrickImg.Image = new Bitmap(modifiedImg->width, modifiedImg->height, modifiedImg->widthStep, PixelFormat.Format24bppRgb, modifiedImg->imageData);
 
 
                     this.LEGOModel.Show();
@@ -1453,6 +1459,280 @@ namespace ImageToLEGO
         {
             this.EraseOn = false;
             this.StrokeOn = false;
+        }
+
+        private unsafe void Form1_Load(object sender, EventArgs e)
+        {
+            this.Initial_Store();
+            this.radPropertyGrid1.SelectedObject = this.LEGOStore;
+
+            this.LEGOWorker = new BackgroundWorker();
+            this.LEGOWorker.DoWork += new DoWorkEventHandler(this.LEGOWorker_DoWork);
+            this.LEGOWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.LEGOWorker_RunWorkerCompleted);
+
+            this.mBuilder = (LegoBuilder*)Marshal.AllocHGlobal(sizeof(LegoBuilder));
+            *this.mBuilder = new LegoBuilder();
+            this.LEGOPara = (_LEGOParametes*)Marshal.AllocHGlobal(sizeof(_LEGOParametes));
+            this.LEGOStat = (_LEGOStatistics*)Marshal.AllocHGlobal(sizeof(_LEGOStatistics));
+            firstTime = true;
+
+            this.StrokeCursor = Cursors.Cross;
+            this.PaintCursor = Cursors.Hand;
+            this.EraseCursor = Cursors.No;
+            this.RemoveCursor = Cursors.UpArrow;
+        }
+
+        /// <summary>
+        /// Runs on the worker thread: reads the parameters from LEGOStore and touches no control.
+        /// </summary>
+        private unsafe void LEGOWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            this.LEGOPara->Mode = Array.IndexOf(LegoBuilder.Modes, (string)this.LEGOStore["Mode"].Value);
+            this.LEGOPara->Alpha = (float)this.LEGOStore["Alpha"].Value;
+            this.LEGOPara->Wc = (float)this.LEGOStore["Wc"].Value;
+            this.LEGOPara->Ws = (float)this.LEGOStore["Ws"].Value;
+            this.LEGOPara->Wp = (float)this.LEGOStore["Wp"].Value;
+            this.LEGOPara->Wo = (float)this.LEGOStore["Wo"].Value;
+            this.LEGOPara->Wd = (float)this.LEGOStore["Wd"].Value;
+
+            this.mBuilder->Build(this.pixelImgResult, this.pixelImgMask, this.LEGOPara, this.LEGOStat);
+            this.colorImg = this.mBuilder->colorImg;
+            this.modifiedImg = this.mBuilder->modifiedImg;
+        }
+
+        private void radPropertyGrid1_EditorInitialized(object sender, PropertyGridItemEditorInitializedEventArgs e)
+        {
+            PropertyGridDropDownListEditor editor = e.Editor as PropertyGridDropDownListEditor;
+            if (editor != null)
+            {
+                editor.Items.AddRange(LegoBuilder.Modes);
+            }
+        }
+
+        private void loadbtn_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Filter = "Image files|*.png;*.bmp;*.gif;*.jpg";
+            if (dialog.ShowDialog() == DialogResult.OK)
+                this.LoadImage(dialog.FileName);
+        }
+
+        private void pixelartImg_DragDrop(object sender, DragEventArgs e)
+        {
+            string[] files = (string[])e.Data.GetData(DataFormats.FileDrop);
+            this.LoadImage(files[0]);
+        }
+
+        /// <summary>
+        /// pixelImg keeps the image as loaded (4 channels, BGRA) for Reset, which derives
+        /// pixelImgResult and pixelImgMask from it.
+        /// </summary>
+        private unsafe void LoadImage(string file)
+        {
+            _IplImage* image = ReadImage(file);
+            if (image == null)
+                return;
+            this.pixelImg = image;
+            this.ResetBtn_Click(this, EventArgs.Empty);
+            this.LEGOStore["Height"].Value = image->height;
+            this.LEGOStore["Width"].Value = image->width;
+
+            // The handler is called also when Pixel Art was active already, to enable the tools.
+            this.PixelArt.Show();
+            this.radDock.ActiveWindow = this.PixelArt;
+            this.radDock_ActiveWindowChanged(this.radDock, new DockWindowEventArgs(this.PixelArt));
+        }
+
+        /// <summary>
+        /// Reads an image file as 4 channels, BGRA. A file that is not a readable image shows an
+        /// error message and gives null.
+        /// </summary>
+        private static unsafe _IplImage* ReadImage(string file)
+        {
+            Bitmap bitmap;
+            try
+            {
+                bitmap = new Bitmap(file);
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Can't read the image file.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return null;
+            }
+            CvSize size;
+            size.width = bitmap.Width;
+            size.height = bitmap.Height;
+            _IplImage* image = Module1.cvCreateImage(size, 8, 4);
+            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, size.width, size.height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+            for (int y = 0; y < size.height; y++)
+                Buffer.MemoryCopy((byte*)data.Scan0 + y * data.Stride, (byte*)image->imageData + y * image->widthStep, image->widthStep, 4 * size.width);
+            bitmap.UnlockBits(data);
+            bitmap.Dispose();
+            return image;
+        }
+
+        private unsafe void savebtn_Click(object sender, EventArgs e)
+        {
+            if (this.pixelImg == null)
+            {
+                MessageBox.Show("There is no Pixel Art image to save.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
+            SaveFileDialog dialog = new SaveFileDialog();
+            dialog.Filter = "PNG image|*.png";
+            if (dialog.ShowDialog() == DialogResult.OK)
+                this.SaveImage(dialog.FileName);
+        }
+
+        /// <summary>
+        /// Writes the Pixel Art window's image: pixelImgResult with pixelImgMask as alpha.
+        /// </summary>
+        private void SaveImage(string file)
+        {
+            this.pixelartImg.Image.Save(file, ImageFormat.Png);
+        }
+
+        private unsafe void LoadMaskBtn_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Filter = "Image files|*.png;*.bmp;*.gif;*.jpg";
+            if (dialog.ShowDialog() == DialogResult.OK)
+                this.LoadMask(dialog.FileName);
+        }
+
+        /// <summary>
+        /// The mask becomes 255 where the image is not black and 0 elsewhere. It must have the
+        /// pixel art's size.
+        /// </summary>
+        private unsafe void LoadMask(string file)
+        {
+            _IplImage* image = ReadImage(file);
+            if (image == null)
+                return;
+            if (image->width != this.pixelImg->width || image->height != this.pixelImg->height)
+            {
+                MessageBox.Show("The mask must have the size of the Pixel Art image.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
+            this.RestoreState(this.pixelImgMask);
+            for (int y = 0; y < image->height; y++)
+            {
+                for (int x = 0; x < image->width; x++)
+                {
+                    byte* bgra = (byte*)image->imageData + y * image->widthStep + 4 * x;
+                    ((byte*)this.pixelImgMask->imageData)[y * this.pixelImgMask->widthStep + x] = (byte)((bgra[0] | bgra[1] | bgra[2]) != 0 ? 255 : 0);
+                }
+            }
+            this.RefreshImg();
+        }
+
+        /// <summary>
+        /// pixelImgResult and pixelImgMask go back to the loaded image: its B, G and R, and 255
+        /// where its alpha is 128 or more. The undo history is emptied.
+        /// </summary>
+        private unsafe void ResetBtn_Click(object sender, EventArgs e)
+        {
+            CvSize size = Module1.cvGetSize(this.pixelImg);
+            this.pixelImgResult = Module1.cvCreateImage(size, 8, 3);
+            Module1.cvCvtColor(this.pixelImg, this.pixelImgResult, Module1.CV_BGRA2BGR);
+            this.pixelImgMask = Module1.cvCreateImage(size, 8, 1);
+            Module1.cvSplit(this.pixelImg, null, null, null, this.pixelImgMask);
+            Module1.cvThreshold(this.pixelImgMask, this.pixelImgMask, 127, 255, Module1.CV_THRESH_BINARY);
+
+            this.back1 = null;
+            this.back2 = null;
+            this.UndoBtn.Enabled = false;
+            this.RefreshImg();
+        }
+
+        /// <summary>
+        /// Stroke and Erase start here, on the pixel under the cursor; a position outside the
+        /// image is ignored.
+        /// </summary>
+        private unsafe void pixelartImg_MouseDown(object sender, MouseEventArgs e)
+        {
+            int x, y;
+            if (this.pixelImg == null)
+                return;
+            this.ImagePos(&x, &y, e.X, e.Y, this.pixelImgResult, this.pixelartImg);
+            if (x < 0 || y < 0 || x >= this.pixelImgResult->width || y >= this.pixelImgResult->height)
+                return;
+
+            if (this.StrokeBtn.ToggleState == ToggleState.On)
+            {
+                this.RestoreState(this.pixelImgResult);
+                this.StrokeOn = true;
+            }
+            else if (this.EraseBtn.ToggleState == ToggleState.On)
+            {
+                this.RestoreState(this.pixelImgMask);
+                this.EraseOn = true;
+            }
+            this.lastX = x;
+            this.lastY = y;
+            this.pixelartImg_MouseMove(sender, e);
+        }
+
+        /// <summary>
+        /// While a stroke or erase drag is on, every pixel from the last one reached to the one
+        /// under the cursor is painted in ColorPicker's colour, or erased from the mask.
+        /// </summary>
+        private unsafe void pixelartImg_MouseMove(object sender, MouseEventArgs e)
+        {
+            int x, y;
+            if (!this.StrokeOn && !this.EraseOn)
+                return;
+            this.ImagePos(&x, &y, e.X, e.Y, this.pixelImgResult, this.pixelartImg);
+            if (x < 0 || y < 0 || x >= this.pixelImgResult->width || y >= this.pixelImgResult->height)
+                return;
+
+            Color color = this.ColorPicker.Value;
+            if (this.StrokeOn)
+                Module1.cvLine(this.pixelImgResult, new CvPoint(this.lastX, this.lastY), new CvPoint(x, y), new CvScalar(color.B, color.G, color.R), 1, 4, 0);
+            else
+                Module1.cvLine(this.pixelImgMask, new CvPoint(this.lastX, this.lastY), new CvPoint(x, y), new CvScalar(0), 1, 4, 0);
+            this.lastX = x;
+            this.lastY = y;
+            this.RefreshImg();
+        }
+
+        /// <summary>
+        /// Paint Bucket and Remove Background act on the area around the clicked pixel whose
+        /// channels stay within ColorThreshold x 255 of the clicked pixel's in pixelImgResult.
+        /// </summary>
+        private unsafe void pixelartImg_MouseClick(object sender, MouseEventArgs e)
+        {
+            int x, y;
+            bool paint = this.PaintBucketBtn.ToggleState == ToggleState.On;
+            if (this.pixelImg == null || (!paint && this.RemoveBackgroundBtn.ToggleState != ToggleState.On))
+                return;
+            this.ImagePos(&x, &y, e.X, e.Y, this.pixelImgResult, this.pixelartImg);
+            if (x < 0 || y < 0 || x >= this.pixelImgResult->width || y >= this.pixelImgResult->height)
+                return;
+
+            double range = double.Parse(this.ColorThreshold.Text, CultureInfo.InvariantCulture) * 255;
+            CvScalar diff = new CvScalar(range, range, range);
+            if (paint)
+            {
+                Color color = this.ColorPicker.Value;
+                this.RestoreState(this.pixelImgResult);
+                Module1.cvFloodFill(this.pixelImgResult, new CvPoint(x, y), new CvScalar(color.B, color.G, color.R), diff, diff, null, 4 | Module1.CV_FLOODFILL_FIXED_RANGE, null);
+            }
+            else
+            {
+                // The area is marked in a mask one pixel larger on each side, as cvFloodFill needs,
+                // and then cleared from pixelImgMask.
+                CvSize size = Module1.cvGetSize(this.pixelImgResult);
+                size.width += 2;
+                size.height += 2;
+                _IplImage* area = Module1.cvCreateImage(size, 8, 1);
+                Module1.cvSetZero(area);
+                this.RestoreState(this.pixelImgMask);
+                Module1.cvFloodFill(this.pixelImgResult, new CvPoint(x, y), new CvScalar(0), diff, diff, null, 4 | (255 << 8) | Module1.CV_FLOODFILL_FIXED_RANGE | Module1.CV_FLOODFILL_MASK_ONLY, area);
+                Module1.cvSetImageROI(area, new CvRect(1, 1, size.width - 2, size.height - 2));
+                Module1.cvSet(this.pixelImgMask, new CvScalar(0), area);
+            }
+            this.RefreshImg();
         }
 
         private void ExitButton_Click(object sender, EventArgs e)
