@@ -43,7 +43,7 @@ namespace Telerik.WinControls.UI.Docking
         {
             this.Strip.TabPages.Remove(this);
             this.Strip.Visible = this.Strip.TabCount > 0;
-            if (this.CloseAction != DockWindowCloseAction.Hide)
+            if (this.CloseAction == DockWindowCloseAction.CloseAndDispose)
                 this.Dispose();
         }
     }
@@ -54,6 +54,11 @@ namespace Telerik.WinControls.UI.Docking
 
     public class ToolWindow : DockWindow
     {
+        public ToolWindow()
+        {
+            this.CloseAction = DockWindowCloseAction.Hide;
+        }
+
         public string Caption { get; set; }
     }
 

@@ -28,6 +28,7 @@ namespace Telerik.WinControls.UI
             this.Dock = DockStyle.Top;
             this.ExitButton.Text = "X";
             this.ExitButton.View.Dock = DockStyle.Right;
+            this.ExitButton.View.MinimumSize = Size.Empty;
             Panel titleRow = new Panel { Dock = DockStyle.Top, Height = 28 };
             titleRow.Controls.AddRange(new Control[] { this.title, this.startButton, this.ExitButton.View });
             this.Controls.AddRange(new Control[] { this.tabs, titleRow });
