@@ -7,6 +7,7 @@ namespace ImageToLEGO.Tests
     using System.IO;
     using System.Reflection;
     using System.Reflection.Emit;
+    using System.Threading;
     using System.Windows.Forms;
     using Xunit;
 
@@ -17,6 +18,8 @@ namespace ImageToLEGO.Tests
 
         public FormHelper()
         {
+            // The worker posts its completion to the context of the thread that starts it, as in the program.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             this.Form.Show();
             Application.DoEvents();
         }
@@ -51,7 +54,7 @@ namespace ImageToLEGO.Tests
         public static void ExpectMessage(string caption, Action act)
         {
             bool shown = false;
-            using (Timer timer = new Timer { Interval = 100 })
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 })
             {
                 timer.Tick += (sender, e) =>
                 {

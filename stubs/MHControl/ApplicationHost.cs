@@ -4,6 +4,7 @@ namespace MHControl
 {
     using System;
     using System.Diagnostics;
+    using System.IO;
     using System.Windows.Forms;
 
     public class ApplicationHost : Panel
@@ -18,7 +19,7 @@ namespace MHControl
 
         public void LoadProcess()
         {
-            ProcessStartInfo start = new ProcessStartInfo(this.File.Replace('\\', '/'), this.Arguments);
+            ProcessStartInfo start = new ProcessStartInfo(Path.GetFullPath(this.File.Replace('\\', '/')), this.Arguments);
             start.WorkingDirectory = Environment.CurrentDirectory;
             start.UseShellExecute = false;
             this.process = Process.Start(start);
