@@ -1207,8 +1207,8 @@ namespace ImageToLEGO
                     this.StatStore["1 x 6"].Value = (int)this.LEGOStat->Num[6];
                     this.StatStore["1 x 8"].Value = (int)this.LEGOStat->Num[8];
                     this.StatStore["Total"].Value = (int)this.LEGOStat->Num[20];
-                    this.colortransformImg.Image = new Bitmap(colorImg->width, colorImg->height, colorImg->widthStep, PixelFormat.Format24bppRgb, colorImg->imageData);
-                    this.addbrickImg.Image = new Bitmap(modifiedImg->width, modifiedImg->height, modifiedImg->widthStep, PixelFormat.Format24bppRgb, modifiedImg->imageData);
+                    this.colortransformImg.Image = ShowImage(this.colorImg);
+                    this.addbrickImg.Image = ShowImage(this.modifiedImg);
 
 
                     this.LEGOModel.Show();
@@ -1220,6 +1220,17 @@ namespace ImageToLEGO
                     #endregion
                 }
             }
+        }
+
+        /// <summary>
+        /// A Bitmap over a 4-channel copy of a 3-channel image: libgdiplus does not draw a
+        /// 24-bit Bitmap over outside memory.
+        /// </summary>
+        private static unsafe Bitmap ShowImage(_IplImage* image)
+        {
+            _IplImage* bgra = Module1.cvCreateImage(Module1.cvGetSize(image), 8, 4);
+            Module1.cvCvtColor(image, bgra, Module1.CV_BGR2BGRA);
+            return new Bitmap(bgra->width, bgra->height, bgra->widthStep, PixelFormat.Format32bppArgb, bgra->imageData);
         }
 
         private void InspectorBtn_Click(object sender, EventArgs e)
