@@ -74,9 +74,12 @@ namespace Telerik.WinControls.UI
     /// <summary>A titled box whose items stand in a row, or in a column when Orientation is Vertical.</summary>
     public class RadRibbonBarGroup : RadItem
     {
-        public RadRibbonBarGroup() : base(new GroupBox { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink })
+        public RadRibbonBarGroup() : base(new GroupBox())
         {
-            this.Host = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, WrapContents = false };
+            this.Host = new FlowLayoutPanel { Location = new Point(6, 18), AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
+            EventHandler fit = (sender, e) => this.View.Size = new Size(Math.Max(this.Host.Width, TextRenderer.MeasureText(this.View.Text, this.View.Font).Width) + 12, this.Host.Height + 24);
+            this.Host.SizeChanged += fit;
+            this.View.TextChanged += fit;
             this.View.Controls.Add(this.Host);
         }
 

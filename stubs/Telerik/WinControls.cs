@@ -48,7 +48,7 @@ namespace Telerik.WinControls
         internal readonly Control View;
         internal Control Host;
 
-        public RadItem() : this(new FlowLayoutPanel { AutoSize = true, WrapContents = false })
+        public RadItem() : this(new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false })
         {
         }
 
