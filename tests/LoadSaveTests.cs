@@ -61,7 +61,6 @@ namespace ImageToLEGO.Tests
                 FormHelper.ExpectMessage("Error", () => helper.Call("pixelartImg_DragDrop", helper.Form, new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.All)));
                 Assert.True(helper.Image("pixelImg") == null);
 
-                string saved = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
                 FormHelper.ExpectMessage("Error", () => helper.Call("savebtn_Click", null, System.EventArgs.Empty));
             }
         }
