@@ -1522,10 +1522,19 @@ namespace ImageToLEGO
 
         private void loadbtn_Click(object sender, EventArgs e)
         {
+            string file = AskImageFile();
+            if (file != null)
+                this.LoadImage(file);
+        }
+
+        /// <summary>
+        /// The image file that the user picks, or null.
+        /// </summary>
+        private static string AskImageFile()
+        {
             OpenFileDialog dialog = new OpenFileDialog();
             dialog.Filter = "Image files|*.png;*.bmp;*.gif;*.jpg";
-            if (dialog.ShowDialog() == DialogResult.OK)
-                this.LoadImage(dialog.FileName);
+            return dialog.ShowDialog() == DialogResult.OK ? dialog.FileName : null;
         }
 
         private void pixelartImg_DragDrop(object sender, DragEventArgs e)
@@ -1605,10 +1614,9 @@ namespace ImageToLEGO
 
         private unsafe void LoadMaskBtn_Click(object sender, EventArgs e)
         {
-            OpenFileDialog dialog = new OpenFileDialog();
-            dialog.Filter = "Image files|*.png;*.bmp;*.gif;*.jpg";
-            if (dialog.ShowDialog() == DialogResult.OK)
-                this.LoadMask(dialog.FileName);
+            string file = AskImageFile();
+            if (file != null)
+                this.LoadMask(file);
         }
 
         /// <summary>
@@ -1657,6 +1665,15 @@ namespace ImageToLEGO
         }
 
         /// <summary>
+        /// The pixel under a mouse position in pixelartImg; false when it is outside the image.
+        /// </summary>
+        private unsafe bool PixelUnder(MouseEventArgs e, int* x, int* y)
+        {
+            this.ImagePos(x, y, e.X, e.Y, this.pixelImgResult, this.pixelartImg);
+            return *x >= 0 && *y >= 0 && *x < this.pixelImgResult->width && *y < this.pixelImgResult->height;
+        }
+
+        /// <summary>
         /// Stroke and Erase start here, on the pixel under the cursor; a position outside the
         /// image is ignored.
         /// </summary>
@@ -1665,8 +1682,7 @@ namespace ImageToLEGO
             int x, y;
             if (this.pixelImg == null)
                 return;
-            this.ImagePos(&x, &y, e.X, e.Y, this.pixelImgResult, this.pixelartImg);
-            if (x < 0 || y < 0 || x >= this.pixelImgResult->width || y >= this.pixelImgResult->height)
+            if (!this.PixelUnder(e, &x, &y))
                 return;
 
             if (this.StrokeBtn.ToggleState == ToggleState.On)
@@ -1693,8 +1709,7 @@ namespace ImageToLEGO
             int x, y;
             if (!this.StrokeOn && !this.EraseOn)
                 return;
-            this.ImagePos(&x, &y, e.X, e.Y, this.pixelImgResult, this.pixelartImg);
-            if (x < 0 || y < 0 || x >= this.pixelImgResult->width || y >= this.pixelImgResult->height)
+            if (!this.PixelUnder(e, &x, &y))
                 return;
 
             Color color = this.ColorPicker.Value;
@@ -1717,8 +1732,7 @@ namespace ImageToLEGO
             bool paint = this.PaintBucketBtn.ToggleState == ToggleState.On;
             if (this.pixelImg == null || (!paint && this.RemoveBackgroundBtn.ToggleState != ToggleState.On))
                 return;
-            this.ImagePos(&x, &y, e.X, e.Y, this.pixelImgResult, this.pixelartImg);
-            if (x < 0 || y < 0 || x >= this.pixelImgResult->width || y >= this.pixelImgResult->height)
+            if (!this.PixelUnder(e, &x, &y))
                 return;
 
             double range = double.Parse(this.ColorThreshold.Text, CultureInfo.InvariantCulture) * 255;
