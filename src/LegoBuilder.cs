@@ -117,9 +117,16 @@ namespace ImageToLEGO
         private static int Nearest(double[] colour, double[][] palette)
         {
             int best = 0;
+            double nearest = Distance(colour, palette[0]);
             for (int k = 1; k < palette.Length; k++)
-                if (Distance(colour, palette[k]) < Distance(colour, palette[best]))
+            {
+                double distance = Distance(colour, palette[k]);
+                if (distance < nearest)
+                {
                     best = k;
+                    nearest = distance;
+                }
+            }
             return best;
         }
 
@@ -418,9 +425,10 @@ namespace ImageToLEGO
                         best[i] = double.MaxValue;
                         foreach (int length in Lengths)
                         {
-                            if (length <= i && best[i - length] + cost(x + i - length, length) < best[i])
+                            double total = length <= i ? best[i - length] + cost(x + i - length, length) : double.MaxValue;
+                            if (total < best[i])
                             {
-                                best[i] = best[i - length] + cost(x + i - length, length);
+                                best[i] = total;
                                 last[i] = length;
                             }
                         }
