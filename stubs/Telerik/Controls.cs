@@ -5,6 +5,7 @@ namespace Telerik.WinControls.UI
     using System;
     using System.ComponentModel;
     using System.Drawing;
+    using System.Globalization;
     using System.Windows.Forms;
     using Telerik.WinControls.Enumerations;
 
@@ -162,13 +163,41 @@ namespace Telerik.WinControls.UI
         public void EndInit() { }
     }
 
+    /// <summary>
+    /// With MaskType Numeric, Text is the last number the box held, in Mask's format and the invariant
+    /// culture; what is typed that is not a number shows until the box loses the focus, but is not the value.
+    /// </summary>
     public class RadMaskedEditBox : TextBox, ISupportInitialize
     {
+        private double value;
+        private bool setting;
+
         public string Mask { get; set; }
         public MaskType MaskType { get; set; }
         public string ThemeName { get; set; }
         public void BeginInit() { }
         public void EndInit() { }
+
+        /// <remarks>While it is set, Text reads what the box shows, which TextBox's setter compares with the new text.</remarks>
+        public override string Text
+        {
+            get { return this.MaskType == MaskType.Numeric && !this.setting ? this.value.ToString(this.Mask, CultureInfo.InvariantCulture) : base.Text; }
+            set { this.setting = true; base.Text = value; this.setting = false; }
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            double number;
+            if (double.TryParse(base.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out number) && !double.IsNaN(number) && !double.IsInfinity(number))
+                this.value = number;
+            base.OnTextChanged(e);
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            base.OnLeave(e);
+            this.Text = this.Text;
+        }
     }
 
     /// <summary>A swatch of Value along its top; a click there lets the user pick another colour.</summary>
