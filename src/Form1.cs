@@ -1724,7 +1724,8 @@ namespace ImageToLEGO
 
         /// <summary>
         /// Paint Bucket and Remove Background act on the area around the clicked pixel whose
-        /// channels stay within ColorThreshold x 255 of the clicked pixel's in pixelImgResult.
+        /// channels stay within ColorThreshold x 255 of the clicked pixel's in pixelImgResult; a negative
+        /// threshold counts as 0.
         /// </summary>
         private unsafe void pixelartImg_MouseClick(object sender, MouseEventArgs e)
         {
@@ -1735,7 +1736,7 @@ namespace ImageToLEGO
             if (!this.PixelUnder(e, &x, &y))
                 return;
 
-            double range = double.Parse(this.ColorThreshold.Text, CultureInfo.InvariantCulture) * 255;
+            double range = Math.Max(0, double.Parse(this.ColorThreshold.Text, CultureInfo.InvariantCulture)) * 255;
             CvScalar diff = new CvScalar(range, range, range);
             if (paint)
             {

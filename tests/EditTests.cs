@@ -84,6 +84,13 @@ namespace ImageToLEGO.Tests
                 Assert.Equal(0, Pixel(helper, "pixelImgResult", 2, 2)[1]);
                 Assert.Equal(255, Pixel(helper, "pixelImgResult", 2, 2)[2]);
                 Assert.Equal(0, Pixel(helper, "pixelImgResult", 3, 2)[2]);
+
+                // A negative threshold fills only the clicked colour.
+                helper.Call("ResetBtn_Click", null, EventArgs.Empty);
+                helper.Get<RadMaskedEditBox>("ColorThreshold").Text = "-0.02";
+                Click(helper, 0, 0);
+                Assert.Equal(0, Pixel(helper, "pixelImgResult", 1, 2)[1]);
+                Assert.Equal(252, Pixel(helper, "pixelImgResult", 2, 2)[1]);
             }
         }
 
