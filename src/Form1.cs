@@ -1170,10 +1170,13 @@ namespace ImageToLEGO
 
         /// <summary>
         /// BackgroundWorker raises this on the UI thread, so controls and stores can be updated
-        /// directly. Nothing is updated when the run was cancelled or failed.
+        /// directly. The waiting bar stops in every case; nothing else is updated when the run was
+        /// cancelled or failed, and a failure is shown in a message.
         /// </summary>
         private unsafe void LEGOWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            this.radWaitingBar1.StopWaiting();
+            this.radWaitingBar1.Visible = false;
             Boolean cancelled = true;
             if (e.Cancelled != cancelled)
             {
@@ -1215,9 +1218,11 @@ namespace ImageToLEGO
                     LEGOview = radDock["LEGOModel"];
                     if (LEGOview != null)
                         this.radDock.ActiveWindow = LEGOview;
-                    this.radWaitingBar1.StopWaiting();
-                    this.radWaitingBar1.Visible = false;
                     #endregion
+                }
+                else
+                {
+                    MessageBox.Show(e.Error.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
         }

@@ -68,10 +68,14 @@ namespace ImageToLEGO.Tests
             {
                 Color r = Color.FromArgb(180, 0, 0);
                 helper.Call("LoadImage", FormHelper.WriteImage(new[] { new Color?[] { r, r, null, null }, new Color?[] { r, r, r, r } }));
-                helper.Call("LEGOBtn_Click", null, EventArgs.Empty);
-                DateTime start = DateTime.Now;
-                while (helper.Get<RadWaitingBar>("radWaitingBar1").Visible && DateTime.Now - start < TimeSpan.FromSeconds(30))
-                    Application.DoEvents();
+                Action run = () =>
+                {
+                    helper.Call("LEGOBtn_Click", null, EventArgs.Empty);
+                    DateTime start = DateTime.Now;
+                    while (helper.Get<RadWaitingBar>("radWaitingBar1").Visible && DateTime.Now - start < TimeSpan.FromSeconds(30))
+                        Application.DoEvents();
+                };
+                run();
 
                 RadPropertyStore stat = helper.Get<RadPropertyStore>("StatStore");
                 Assert.Equal(new object[] { 0, 1, 0, 1, 0, 0, 2 }, new[] { "1 x 1", "1 x 2", "1 x 3", "1 x 4", "1 x 6", "1 x 8", "Total" }.Select(name => stat[name].Value));
@@ -80,6 +84,19 @@ namespace ImageToLEGO.Tests
                 Assert.Equal(0xB40000, Cell(helper.Image("colorImg"), 1, 0));
                 Assert.Equal(0xC8C8C8, Cell(helper.Image("colorImg"), 2, 0));
                 Assert.Same(helper.Get<RadDock>("radDock")["LEGOModel"], helper.Get<RadDock>("radDock").ActiveWindow);
+
+                // A Lego.ldr that can't be written ends the run with a message, and the waiting bar stops.
+                File.Delete("Lego.ldr");
+                Directory.CreateDirectory("Lego.ldr");
+                try
+                {
+                    FormHelper.ExpectMessage("Error", run);
+                    Assert.False(helper.Get<RadWaitingBar>("radWaitingBar1").Visible);
+                }
+                finally
+                {
+                    Directory.Delete("Lego.ldr");
+                }
             }
         }
 
