@@ -66,6 +66,8 @@ namespace ImageToLEGO
         private unsafe _IplImage* pixelImg;
         private unsafe _IplImage* pixelImgResult;
         private unsafe _IplImage* pixelImgMask;
+        // The 4-channel image under the Pixel Art window's Bitmap.
+        private unsafe _IplImage* pixelImgMerged;
         /// <summary>
         /// back1 and back2 hold the undo snapshots used by RestoreState and UndoBtn_Click. Null
         /// means no snapshot.
@@ -1082,7 +1084,8 @@ namespace ImageToLEGO
 
         /// <summary>
         /// Rebuilds both previews from the native buffers. The Bitmaps wrap the image memory
-        /// without copying, so each IplImage must stay alive while its Bitmap is shown.
+        /// without copying, so each IplImage must stay alive while its Bitmap is shown. The
+        /// Bitmaps replaced and the merged image of the last call are released.
         /// </summary>
         private unsafe void RefreshImg()
         {
@@ -1101,10 +1104,17 @@ namespace ImageToLEGO
             // The mask becomes the fourth channel, so in the Format32bppArgb view it acts as
             // alpha. Mask value 0 shows that pixel fully transparent.
             Module1.cvMerge(Btemp, Gtemp, Rtemp, pixelImgMask, temp);
+            Module1.cvReleaseImage(ref Btemp);
+            Module1.cvReleaseImage(ref Gtemp);
+            Module1.cvReleaseImage(ref Rtemp);
 
             ptr2 = new IntPtr((void*)temp->imageData.ToPointer());
             var pixelmap = new Bitmap(temp->width, temp->height, temp->widthStep, PixelFormat.Format32bppArgb, ptr2);
-            this.pixelartImg.Image = pixelmap;
+            // using disposes the Bitmap that was shown before.
+            using (this.pixelartImg.Image)
+                this.pixelartImg.Image = pixelmap;
+            Module1.cvReleaseImage(ref this.pixelImgMerged);
+            this.pixelImgMerged = temp;
             #endregion
 
             #region show pixel img mask
@@ -1112,7 +1122,8 @@ namespace ImageToLEGO
             ptr = new IntPtr(pixelImgMask->imageData.ToPointer());
             colortemp = pixelImgMask;
             var colormap = new Bitmap(colortemp->width, colortemp->height, colortemp->widthStep, PixelFormat.Format8bppIndexed, ptr);
-            this.pixelartmaskImg.Image = colormap;
+            using (this.pixelartmaskImg.Image)
+                this.pixelartmaskImg.Image = colormap;
             #endregion
 
         }

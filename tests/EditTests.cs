@@ -1,7 +1,9 @@
 namespace ImageToLEGO.Tests
 {
     using System;
+    using System.Diagnostics;
     using System.Drawing;
+    using System.Linq;
     using System.Windows.Forms;
     using Telerik.WinControls.Enumerations;
     using Telerik.WinControls.UI;
@@ -59,6 +61,15 @@ namespace ImageToLEGO.Tests
                 Assert.Equal(255, Pixel(helper, "pixelImgResult", 0, 0)[0]);
                 helper.Call("pixelartImg_MouseMove", null, helper.At(0, 0, 4, 3));
                 Assert.Equal(255, Pixel(helper, "pixelImgResult", 0, 0)[0]);
+
+                // Every step of a drag redraws the previews; the images of the last drawing are
+                // released, so memory stays flat.
+                helper.Call("LoadImage", FormHelper.WriteImage(Enumerable.Repeat(Enumerable.Repeat<Color?>(W, 128).ToArray(), 128).ToArray()));
+                helper.Call("pixelartImg_MouseDown", null, helper.At(0, 0, 128, 128));
+                long before = Process.GetCurrentProcess().WorkingSet64;
+                for (int i = 0; i < 400; i++)
+                    helper.Call("pixelartImg_MouseMove", null, helper.At(i % 128, 0, 128, 128));
+                Assert.True(Process.GetCurrentProcess().WorkingSet64 - before < 16 << 20);
             }
         }
 
