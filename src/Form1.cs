@@ -1168,13 +1168,16 @@ namespace ImageToLEGO
 
         /// <summary>
         /// Keeps a two-step undo history. back1 is the newest snapshot and back2 the one before it.
-        /// Whatever back2 held before is dropped, so only the last two edits can be undone.
+        /// Whatever back2 held before is released, so only the last two edits can be undone.
         /// </summary>
         private unsafe void RestoreState(_IplImage* image)
         {
             this.UndoBtn.Enabled = true;
             if (this.back1 != null)
+            {
+                Module1.cvReleaseImage(ref this.back2);
                 this.back2 = back1;
+            }
             // Stores a copy, so later edits to the live image do not change the snapshot.
             this.back1 = Module1.cvCloneImage(image);
         }
@@ -1311,14 +1314,17 @@ namespace ImageToLEGO
             if (this.back1 != null)
             {
                 // The snapshot does not record which image it came from. A 1-channel snapshot goes
-                // back into the mask, and any other snapshot into the colour result.
+                // back into the mask, and any other snapshot into the colour result. The image it
+                // replaces is released unless a run may still be reading it.
                 if (this.back1->nChannels == 1)
                 {
-                    this.pixelImgMask = Module1.cvCloneImage(back1);
+                    if (!this.LEGOWorker.IsBusy) Module1.cvReleaseImage(ref this.pixelImgMask);
+                    this.pixelImgMask = back1;
                 }
                 else
                 {
-                    this.pixelImgResult = Module1.cvCloneImage(back1);
+                    if (!this.LEGOWorker.IsBusy) Module1.cvReleaseImage(ref this.pixelImgResult);
+                    this.pixelImgResult = back1;
                 }
                 this.back1 = this.back2;
                 // Clearing back2 means two undos in a row empty the history until RestoreState is
