@@ -1095,25 +1095,25 @@ namespace ImageToLEGO
             _IplImage* colortemp; _IplImage* Rtemp; _IplImage* Gtemp; _IplImage* Btemp;
 
             #region show pixel img
-            temp = Module1.cvCreateImage(Module1.cvGetSize(pixelImg), 8, 4);
-            Btemp = Module1.cvCreateImage(Module1.cvGetSize(pixelImg), 8, 1);
-            Gtemp = Module1.cvCreateImage(Module1.cvGetSize(pixelImg), 8, 1);
-            Rtemp = Module1.cvCreateImage(Module1.cvGetSize(pixelImg), 8, 1);
+            temp = OpenCV.cvCreateImage(OpenCV.cvGetSize(pixelImg), 8, 4);
+            Btemp = OpenCV.cvCreateImage(OpenCV.cvGetSize(pixelImg), 8, 1);
+            Gtemp = OpenCV.cvCreateImage(OpenCV.cvGetSize(pixelImg), 8, 1);
+            Rtemp = OpenCV.cvCreateImage(OpenCV.cvGetSize(pixelImg), 8, 1);
 
-            Module1.cvSplit(pixelImgResult, Btemp, Gtemp, Rtemp, null);
+            OpenCV.cvSplit(pixelImgResult, Btemp, Gtemp, Rtemp, null);
             // The mask becomes the fourth channel, so in the Format32bppArgb view it acts as
             // alpha. Mask value 0 shows that pixel fully transparent.
-            Module1.cvMerge(Btemp, Gtemp, Rtemp, pixelImgMask, temp);
-            Module1.cvReleaseImage(ref Btemp);
-            Module1.cvReleaseImage(ref Gtemp);
-            Module1.cvReleaseImage(ref Rtemp);
+            OpenCV.cvMerge(Btemp, Gtemp, Rtemp, pixelImgMask, temp);
+            OpenCV.cvReleaseImage(ref Btemp);
+            OpenCV.cvReleaseImage(ref Gtemp);
+            OpenCV.cvReleaseImage(ref Rtemp);
 
             ptr2 = new IntPtr((void*)temp->imageData.ToPointer());
             var pixelmap = new Bitmap(temp->width, temp->height, temp->widthStep, PixelFormat.Format32bppArgb, ptr2);
             // using disposes the Bitmap that was shown before.
             using (this.pixelartImg.Image)
                 this.pixelartImg.Image = pixelmap;
-            Module1.cvReleaseImage(ref this.pixelImgMerged);
+            OpenCV.cvReleaseImage(ref this.pixelImgMerged);
             this.pixelImgMerged = temp;
             #endregion
 
@@ -1175,11 +1175,11 @@ namespace ImageToLEGO
             this.UndoBtn.Enabled = true;
             if (this.back1 != null)
             {
-                Module1.cvReleaseImage(ref this.back2);
+                OpenCV.cvReleaseImage(ref this.back2);
                 this.back2 = back1;
             }
             // Stores a copy, so later edits to the live image do not change the snapshot.
-            this.back1 = Module1.cvCloneImage(image);
+            this.back1 = OpenCV.cvCloneImage(image);
         }
 
         /// <summary>
@@ -1247,8 +1247,8 @@ namespace ImageToLEGO
         /// </summary>
         private static unsafe Bitmap ShowImage(_IplImage* image)
         {
-            _IplImage* bgra = Module1.cvCreateImage(Module1.cvGetSize(image), 8, 4);
-            Module1.cvCvtColor(image, bgra, Module1.CV_BGR2BGRA);
+            _IplImage* bgra = OpenCV.cvCreateImage(OpenCV.cvGetSize(image), 8, 4);
+            OpenCV.cvCvtColor(image, bgra, OpenCV.CV_BGR2BGRA);
             return new Bitmap(bgra->width, bgra->height, bgra->widthStep, PixelFormat.Format32bppArgb, bgra->imageData);
         }
 
@@ -1318,12 +1318,12 @@ namespace ImageToLEGO
                 // replaces is released unless a run may still be reading it.
                 if (this.back1->nChannels == 1)
                 {
-                    if (!this.LEGOWorker.IsBusy) Module1.cvReleaseImage(ref this.pixelImgMask);
+                    if (!this.LEGOWorker.IsBusy) OpenCV.cvReleaseImage(ref this.pixelImgMask);
                     this.pixelImgMask = back1;
                 }
                 else
                 {
-                    if (!this.LEGOWorker.IsBusy) Module1.cvReleaseImage(ref this.pixelImgResult);
+                    if (!this.LEGOWorker.IsBusy) OpenCV.cvReleaseImage(ref this.pixelImgResult);
                     this.pixelImgResult = back1;
                 }
                 this.back1 = this.back2;
@@ -1604,7 +1604,7 @@ namespace ImageToLEGO
             CvSize size;
             size.width = bitmap.Width;
             size.height = bitmap.Height;
-            _IplImage* image = Module1.cvCreateImage(size, 8, 4);
+            _IplImage* image = OpenCV.cvCreateImage(size, 8, 4);
             BitmapData data = bitmap.LockBits(new Rectangle(0, 0, size.width, size.height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
             for (int y = 0; y < size.height; y++)
                 Buffer.MemoryCopy((byte*)data.Scan0 + y * data.Stride, (byte*)image->imageData + y * image->widthStep, image->widthStep, 4 * size.width);
@@ -1673,12 +1673,12 @@ namespace ImageToLEGO
         /// </summary>
         private unsafe void ResetBtn_Click(object sender, EventArgs e)
         {
-            CvSize size = Module1.cvGetSize(this.pixelImg);
-            this.pixelImgResult = Module1.cvCreateImage(size, 8, 3);
-            Module1.cvCvtColor(this.pixelImg, this.pixelImgResult, Module1.CV_BGRA2BGR);
-            this.pixelImgMask = Module1.cvCreateImage(size, 8, 1);
-            Module1.cvSplit(this.pixelImg, null, null, null, this.pixelImgMask);
-            Module1.cvThreshold(this.pixelImgMask, this.pixelImgMask, 127, 255, Module1.CV_THRESH_BINARY);
+            CvSize size = OpenCV.cvGetSize(this.pixelImg);
+            this.pixelImgResult = OpenCV.cvCreateImage(size, 8, 3);
+            OpenCV.cvCvtColor(this.pixelImg, this.pixelImgResult, OpenCV.CV_BGRA2BGR);
+            this.pixelImgMask = OpenCV.cvCreateImage(size, 8, 1);
+            OpenCV.cvSplit(this.pixelImg, null, null, null, this.pixelImgMask);
+            OpenCV.cvThreshold(this.pixelImgMask, this.pixelImgMask, 127, 255, OpenCV.CV_THRESH_BINARY);
 
             this.back1 = null;
             this.back2 = null;
@@ -1736,9 +1736,9 @@ namespace ImageToLEGO
 
             Color color = this.ColorPicker.Value;
             if (this.StrokeOn)
-                Module1.cvLine(this.pixelImgResult, new CvPoint(this.lastX, this.lastY), new CvPoint(x, y), new CvScalar(color.B, color.G, color.R), 1, 4, 0);
+                OpenCV.cvLine(this.pixelImgResult, new CvPoint(this.lastX, this.lastY), new CvPoint(x, y), new CvScalar(color.B, color.G, color.R), 1, 4, 0);
             else
-                Module1.cvLine(this.pixelImgMask, new CvPoint(this.lastX, this.lastY), new CvPoint(x, y), new CvScalar(0), 1, 4, 0);
+                OpenCV.cvLine(this.pixelImgMask, new CvPoint(this.lastX, this.lastY), new CvPoint(x, y), new CvScalar(0), 1, 4, 0);
             this.lastX = x;
             this.lastY = y;
             this.RefreshImg();
@@ -1764,21 +1764,21 @@ namespace ImageToLEGO
             {
                 Color color = this.ColorPicker.Value;
                 this.RestoreState(this.pixelImgResult);
-                Module1.cvFloodFill(this.pixelImgResult, new CvPoint(x, y), new CvScalar(color.B, color.G, color.R), diff, diff, null, 4 | Module1.CV_FLOODFILL_FIXED_RANGE, null);
+                OpenCV.cvFloodFill(this.pixelImgResult, new CvPoint(x, y), new CvScalar(color.B, color.G, color.R), diff, diff, null, 4 | OpenCV.CV_FLOODFILL_FIXED_RANGE, null);
             }
             else
             {
                 // The area is marked in a mask one pixel larger on each side, as cvFloodFill needs,
                 // and then cleared from pixelImgMask.
-                CvSize size = Module1.cvGetSize(this.pixelImgResult);
+                CvSize size = OpenCV.cvGetSize(this.pixelImgResult);
                 size.width += 2;
                 size.height += 2;
-                _IplImage* area = Module1.cvCreateImage(size, 8, 1);
-                Module1.cvSetZero(area);
+                _IplImage* area = OpenCV.cvCreateImage(size, 8, 1);
+                OpenCV.cvSetZero(area);
                 this.RestoreState(this.pixelImgMask);
-                Module1.cvFloodFill(this.pixelImgResult, new CvPoint(x, y), new CvScalar(0), diff, diff, null, 4 | (255 << 8) | Module1.CV_FLOODFILL_FIXED_RANGE | Module1.CV_FLOODFILL_MASK_ONLY, area);
-                Module1.cvSetImageROI(area, new CvRect(1, 1, size.width - 2, size.height - 2));
-                Module1.cvSet(this.pixelImgMask, new CvScalar(0), area);
+                OpenCV.cvFloodFill(this.pixelImgResult, new CvPoint(x, y), new CvScalar(0), diff, diff, null, 4 | (255 << 8) | OpenCV.CV_FLOODFILL_FIXED_RANGE | OpenCV.CV_FLOODFILL_MASK_ONLY, area);
+                OpenCV.cvSetImageROI(area, new CvRect(1, 1, size.width - 2, size.height - 2));
+                OpenCV.cvSet(this.pixelImgMask, new CvScalar(0), area);
             }
             this.RefreshImg();
         }

@@ -456,7 +456,7 @@ namespace ImageToLEGO
             CvSize size;
             size.width = w;
             size.height = h;
-            _IplImage* image = Module1.cvCreateImage(size, 8, 3);
+            _IplImage* image = OpenCV.cvCreateImage(size, 8, 3);
             for (int p = 0; p < w * h; p++)
             {
                 int rgb = labels[p] < 0 ? 0xC8C8C8 : Rgb[labels[p]];

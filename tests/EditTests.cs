@@ -176,7 +176,7 @@ namespace ImageToLEGO.Tests
                 CvSize size;
                 size.width = 120;
                 size.height = 90;
-                _IplImage* image = Module1.cvCreateImage(size, 8, 3);
+                _IplImage* image = OpenCV.cvCreateImage(size, 8, 3);
                 MHControl.PictureBoxWithInterpolationMode box = new MHControl.PictureBoxWithInterpolationMode { Width = 583, Height = 448 };
 
                 // The width side fits: ratio 4.858, offset 5 above the image.

@@ -24,8 +24,8 @@ namespace ImageToLEGO.Tests
             CvSize size;
             size.width = rows[0].Length;
             size.height = rows.Length;
-            _IplImage* image = Module1.cvCreateImage(size, 8, 3);
-            _IplImage* mask = Module1.cvCreateImage(size, 8, 1);
+            _IplImage* image = OpenCV.cvCreateImage(size, 8, 3);
+            _IplImage* mask = OpenCV.cvCreateImage(size, 8, 1);
             for (int y = 0; y < size.height; y++)
             {
                 for (int x = 0; x < size.width; x++)
