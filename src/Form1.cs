@@ -1089,10 +1089,8 @@ namespace ImageToLEGO
         /// </summary>
         private unsafe void RefreshImg()
         {
-            IntPtr ptr;
-            IntPtr ptr2;
             _IplImage* temp;
-            _IplImage* colortemp; _IplImage* Rtemp; _IplImage* Gtemp; _IplImage* Btemp;
+            _IplImage* Rtemp; _IplImage* Gtemp; _IplImage* Btemp;
 
             #region show pixel img
             temp = OpenCV.cvCreateImage(OpenCV.cvGetSize(pixelImg), 8, 4);
@@ -1108,8 +1106,7 @@ namespace ImageToLEGO
             OpenCV.cvReleaseImage(ref Gtemp);
             OpenCV.cvReleaseImage(ref Rtemp);
 
-            ptr2 = new IntPtr((void*)temp->imageData.ToPointer());
-            var pixelmap = new Bitmap(temp->width, temp->height, temp->widthStep, PixelFormat.Format32bppArgb, ptr2);
+            var pixelmap = new Bitmap(temp->width, temp->height, temp->widthStep, PixelFormat.Format32bppArgb, temp->imageData);
             // using disposes the Bitmap that was shown before.
             using (this.pixelartImg.Image)
                 this.pixelartImg.Image = pixelmap;
@@ -1119,9 +1116,7 @@ namespace ImageToLEGO
 
             #region show pixel img mask
 
-            ptr = new IntPtr(pixelImgMask->imageData.ToPointer());
-            colortemp = pixelImgMask;
-            var colormap = new Bitmap(colortemp->width, colortemp->height, colortemp->widthStep, PixelFormat.Format8bppIndexed, ptr);
+            var colormap = new Bitmap(pixelImgMask->width, pixelImgMask->height, pixelImgMask->widthStep, PixelFormat.Format8bppIndexed, pixelImgMask->imageData);
             using (this.pixelartmaskImg.Image)
                 this.pixelartmaskImg.Image = colormap;
             #endregion
@@ -1145,8 +1140,8 @@ namespace ImageToLEGO
             if ((float)window.Width / image->width < (float)window.Height / image->height)
             {
                 #region width > height
-                ratio = (float)window.Width / (float)image->width;
-                scaleheight = (int)(float)(image->height * ratio);
+                ratio = (float)window.Width / image->width;
+                scaleheight = (int)(image->height * ratio);
                 offset = (window.Height - scaleheight) / 2;
 
                 *posX = (int)Math.Floor((double)x / ratio);
@@ -1156,8 +1151,8 @@ namespace ImageToLEGO
             else
             {
                 #region height > width
-                ratio = (float)window.Height / (float)image->height;
-                scalewidth = (int)(float)(image->width * ratio);
+                ratio = (float)window.Height / image->height;
+                scalewidth = (int)(image->width * ratio);
                 offset = (window.Width - scalewidth) / 2;
 
                 *posX = (int)Math.Floor((double)(x - offset) / ratio);
@@ -1191,8 +1186,7 @@ namespace ImageToLEGO
         {
             this.radWaitingBar1.StopWaiting();
             this.radWaitingBar1.Visible = false;
-            Boolean cancelled = true;
-            if (e.Cancelled != cancelled)
+            if (!e.Cancelled)
             {
                 if (e.Error == null)
                 {
@@ -1217,13 +1211,13 @@ namespace ImageToLEGO
                     }
                     // Num is indexed by brick length, so indexes 1 to 8 match the store keys.
                     // Index 20 is read as the total.
-                    this.StatStore["1 x 1"].Value = (int)(this.LEGOStat->Num[1]);
-                    this.StatStore["1 x 2"].Value = (int)this.LEGOStat->Num[2];
-                    this.StatStore["1 x 3"].Value = (int)this.LEGOStat->Num[3];
-                    this.StatStore["1 x 4"].Value = (int)this.LEGOStat->Num[4];
-                    this.StatStore["1 x 6"].Value = (int)this.LEGOStat->Num[6];
-                    this.StatStore["1 x 8"].Value = (int)this.LEGOStat->Num[8];
-                    this.StatStore["Total"].Value = (int)this.LEGOStat->Num[20];
+                    this.StatStore["1 x 1"].Value = this.LEGOStat->Num[1];
+                    this.StatStore["1 x 2"].Value = this.LEGOStat->Num[2];
+                    this.StatStore["1 x 3"].Value = this.LEGOStat->Num[3];
+                    this.StatStore["1 x 4"].Value = this.LEGOStat->Num[4];
+                    this.StatStore["1 x 6"].Value = this.LEGOStat->Num[6];
+                    this.StatStore["1 x 8"].Value = this.LEGOStat->Num[8];
+                    this.StatStore["Total"].Value = this.LEGOStat->Num[20];
                     this.colortransformImg.Image = ShowImage(this.colorImg);
                     this.addbrickImg.Image = ShowImage(this.modifiedImg);
 
