@@ -1020,7 +1020,7 @@ namespace ImageToLEGO
                 = new PropertyStoreItem(typeof(int), "Width", 0, "Image width", "ImageInfo", true);
             PropertyStoreItem colormode
                = new PropertyStoreItem(typeof(string), "Mode", "GraphCut_Lab", "Method and Color space", "ColorTransform");
-            PropertyStoreItem lambda
+            PropertyStoreItem alpha
                 = new PropertyStoreItem(typeof(float), "Alpha", 0.5f, "Graph Cuts smoothing term", "ColorTransform");
 
             PropertyStoreItem Wc
@@ -1039,7 +1039,7 @@ namespace ImageToLEGO
             LEGOStore.Add(height);
             LEGOStore.Add(width);
             LEGOStore.Add(colormode);
-            LEGOStore.Add(lambda);
+            LEGOStore.Add(alpha);
 
             LEGOStore.Add(Wc);
             LEGOStore.Add(Ws);
@@ -1052,29 +1052,29 @@ namespace ImageToLEGO
             #region statistics
             PropertyStoreItem Time
                 = new PropertyStoreItem(typeof(float), "Time", 0.0f, "LEGO execution time in seconds", "Info", true);
-            PropertyStoreItem _A1x8
+            PropertyStoreItem bricks1x8
                 = new PropertyStoreItem(typeof(int), "1 x 8", 0, "1 x 8 Bricks", "Statistics");
-            PropertyStoreItem _A1x6
+            PropertyStoreItem bricks1x6
                = new PropertyStoreItem(typeof(int), "1 x 6", 0, "1 x 6 Bricks", "Statistics");
-            PropertyStoreItem _A1x4
+            PropertyStoreItem bricks1x4
                = new PropertyStoreItem(typeof(int), "1 x 4", 0, "1 x 4 Bricks", "Statistics");
-            PropertyStoreItem _A1x3
+            PropertyStoreItem bricks1x3
                = new PropertyStoreItem(typeof(int), "1 x 3", 0, "1 x 3 Bricks", "Statistics");
-            PropertyStoreItem _A1x2
+            PropertyStoreItem bricks1x2
                = new PropertyStoreItem(typeof(int), "1 x 2", 0, "1 x 2 Bricks", "Statistics");
-            PropertyStoreItem _A1x1
+            PropertyStoreItem bricks1x1
                = new PropertyStoreItem(typeof(int), "1 x 1", 0, "1 x 1 Bricks", "Statistics");
             PropertyStoreItem Total
                = new PropertyStoreItem(typeof(int), "Total", 0, "Total Bricks", "Statistics");
 
             this.StatStore = new RadPropertyStore();
             // Brick counts are added from smallest to largest, with Total and Time last.
-            StatStore.Add(_A1x1);
-            StatStore.Add(_A1x2);
-            StatStore.Add(_A1x3);
-            StatStore.Add(_A1x4);
-            StatStore.Add(_A1x6);
-            StatStore.Add(_A1x8);
+            StatStore.Add(bricks1x1);
+            StatStore.Add(bricks1x2);
+            StatStore.Add(bricks1x3);
+            StatStore.Add(bricks1x4);
+            StatStore.Add(bricks1x6);
+            StatStore.Add(bricks1x8);
             StatStore.Add(Total);
             StatStore.Add(Time);
             
@@ -1399,10 +1399,10 @@ namespace ImageToLEGO
                     break;
             }
 
-            DockWindow temp;
-            temp = this.radDock[DocumentWindowName];
-            if (temp != null)
-                this.radDock.ActiveWindow = temp;
+            DockWindow window;
+            window = this.radDock[DocumentWindowName];
+            if (window != null)
+                this.radDock.ActiveWindow = window;
         }
 
         /// <summary>
